@@ -21,10 +21,10 @@ Options are:
 <files to analyze> : may be sources (C# or VB), or project files (csproj or vbproj)
 ";
 
-            // Prints usage but does not return, so parsing and launch still run with no files.
             if (args.Length == 0)
             {
                 Console.WriteLine(Usage);
+                return;
             }
 
             bool castil_only = false;
@@ -111,7 +111,7 @@ Options are:
 
                 // Language and project path come from the last file in the list; the caller keeps
                 // the list to one extension.
-                project.Language = file.EndsWith(".cs") ? Languages.CSharp : Languages.VBNET;
+                project.Language = file.EndsWith(".cs", StringComparison.OrdinalIgnoreCase) ? Languages.CSharp : Languages.VBNET;
                 SourceFile entry = new SourceFile();
                 entry.AbsolutePath = info.FullName;
                 entry.BuildAction = "Compile";
@@ -175,13 +175,11 @@ Options are:
 
             foreach(String file in files)
             {
-                // Extension matching is case-sensitive, so "A.CS" falls through to the
-                // project-file path.
-                if (file.EndsWith(".cs"))
+                if (file.EndsWith(".cs", StringComparison.OrdinalIgnoreCase))
                 {
                     CSFiles.Add(file);
                 }
-                else if (file.EndsWith(".vb"))
+                else if (file.EndsWith(".vb", StringComparison.OrdinalIgnoreCase))
                 {
                     VBFiles.Add(file);
                 }

@@ -44,7 +44,9 @@ namespace RoslynLauncher.Tests
         [Fact]
         public void NoArgumentsPrintsUsage()
         {
-            Assert.Contains("RoslynLauncher <options> <files to analyze>", Run());
+            String output = Run();
+            Assert.Contains("RoslynLauncher <options> <files to analyze>", output);
+            Assert.DoesNotContain("exception", output);
         }
 
         [Fact]
@@ -67,6 +69,9 @@ namespace RoslynLauncher.Tests
             Assert.Contains("  Source: " + a + " (Compile)", output);
             Assert.Contains("  Source: " + b + " (Compile)", output);
             Assert.Contains("  Reference: " + typeof(String).Assembly.Location, output);
+
+            String upper = MakeFile("c.CS");
+            Assert.Contains("Project: " + dir + " (CSharp, Console)", Run("-castil", upper));
         }
 
         [Fact]
