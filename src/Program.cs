@@ -201,22 +201,19 @@ Options are:
 
             if (CSFiles.Count > 0)
             {
-                DotNetProject projectCS = BuildDotNetProject(CSFiles);
-                projects.Add(projectCS);
+                projects.Add(BuildDotNetProject(CSFiles));
             }
 
             // With the mixing check above, at most one of the two source projects is ever created.
             if (VBFiles.Count > 0)
             {
-                DotNetProject projectVB = BuildDotNetProject(VBFiles);
-                projects.Add(projectVB);
+                projects.Add(BuildDotNetProject(VBFiles));
             }
 
             // Each non-source file becomes its own project, alongside any source project.
             foreach(String file in otherFiles)
             {
-                DotNetProject project = BuildDotNetProject(file);
-                projects.Add(project);
+                projects.Add(BuildDotNetProject(file));
             }
 
             AnalysisOptions AO = (castil_only) ? AnalysisOptions.CreateCastILFiles() : AnalysisOptions.MakeDefault();
